@@ -1,5 +1,3 @@
-using System;
-
 namespace StoreAnalogValues002
 {
     public class CADCParams
