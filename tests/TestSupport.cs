@@ -35,7 +35,6 @@ namespace StoreAnalogValues002
         public static string NewDataBase(int i_rows, params int[] ai_channels)
         {
             string s_file_name = Path.Combine(NewFolder(), "values.mdf");
-            File.WriteAllBytes(s_file_name, new byte[0]);
             Assert.Equal("OK", CSqlDataBase.Open(s_file_name));
             foreach (int i_channel in ai_channels)
             {
