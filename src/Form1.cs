@@ -1083,7 +1083,10 @@ namespace StoreAnalogValues002
 
         private void comboBox_com_port_SelectedIndexChanged(object s, EventArgs t)
         {
-            mo_xml_params.PortName = comboBox_com_port.SelectedItem.ToString();
+            if (comboBox_com_port.SelectedItem != null)
+            {
+                mo_xml_params.PortName = comboBox_com_port.SelectedItem.ToString();
+            }
         }
 
         byte[] mby_port_cmd = new byte[1];

@@ -108,15 +108,19 @@ namespace StoreAnalogValues002
                         o_modal.DialogResult = DialogResult.OK;
                         return;
                     }
+                    o_dialog.DialogResult = DialogResult.OK;
                     o_dialog.textBox_value_name.Text = "Flow";
                     o_dialog.textBox_max_real_value.Text = "ten";
+                    o_dialog.textBox_max_real_value.Text = "1e39";
+                    o_dialog.textBox_min_real_value.Text = "-1e39";
                     o_dialog.textBox_min_real_value.Text = "-1";
                     o_dialog.textBox_interval.Text = "0";
-                    o_dialog.DialogResult = DialogResult.OK;
+                    o_dialog.textBox_interval.Text = "-1";
                 });
 
                 CADCParams o_params = ((CADCParams[])Field(o_form, "mao_adc_params"))[2];
-                Assert.Equal(new[] { "Error Set Max. Realvalue Parameter" }, as_message_boxes);
+                Assert.Equal(new[] { "Error Set Max. Realvalue Parameter", "Error Set Max. Realvalue Parameter",
+                    "Error Set Min. Realvalue Parameter", "Error Set Interval Parameter" }, as_message_boxes);
                 Assert.Equal(5f, o_params.Max);
                 Assert.Equal(-1f, o_params.Min);
                 Assert.Equal(1u, o_params.Interval);

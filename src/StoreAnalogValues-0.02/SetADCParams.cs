@@ -235,6 +235,10 @@ namespace StoreAnalogValues002 {
         mo_params.Max = 5;
         MessageBox.Show(formatException.Message, "Error Set Max. Realvalue Parameter");
       }
+      catch (OverflowException ex) {
+        mo_params.Max = 5;
+        MessageBox.Show(ex.Message, "Error Set Max. Realvalue Parameter");
+      }
 
     }
 
@@ -258,6 +262,10 @@ namespace StoreAnalogValues002 {
         mo_params.Min = 0;
         MessageBox.Show(formatException.Message, "Error Set Min. Realvalue Parameter");
       }
+      catch (OverflowException ex) {
+        mo_params.Min = 0;
+        MessageBox.Show(ex.Message, "Error Set Min. Realvalue Parameter");
+      }
 
     }
 
@@ -280,6 +288,10 @@ namespace StoreAnalogValues002 {
 
         mo_params.Interval = 1;//muss größer 0 sein.
         MessageBox.Show(formatException.Message, "Error Set Interval Parameter");
+      }
+      catch (OverflowException ex) {
+        mo_params.Interval = 1;//muss größer 0 sein.
+        MessageBox.Show(ex.Message, "Error Set Interval Parameter");
       }
       finally {
         if (mo_params.Interval < 1)
