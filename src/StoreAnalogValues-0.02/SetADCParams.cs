@@ -217,7 +217,7 @@ namespace StoreAnalogValues002 {
     }
 
     private void textBox_max_real_value_TextChanged(object sender, EventArgs e) {
-      FormatException formatException = null;
+      Exception formatException = null;
       try {
 
         if (string.IsNullOrEmpty(this.textBox_max_real_value.Text)) {
@@ -229,21 +229,17 @@ namespace StoreAnalogValues002 {
         }
 
       }
-      catch (FormatException ex) {
+      catch (Exception ex) when (ex is FormatException || ex is OverflowException) {
         formatException = ex;
 
         mo_params.Max = 5;
         MessageBox.Show(formatException.Message, "Error Set Max. Realvalue Parameter");
       }
-      catch (OverflowException ex) {
-        mo_params.Max = 5;
-        MessageBox.Show(ex.Message, "Error Set Max. Realvalue Parameter");
-      }
 
     }
 
     private void textBox_min_real_value_TextChanged(object sender, EventArgs e) {
-      FormatException formatException = null;
+      Exception formatException = null;
       try {
 
         if (string.IsNullOrEmpty(this.textBox_min_real_value.Text)) {
@@ -256,21 +252,17 @@ namespace StoreAnalogValues002 {
                
 
       }
-      catch (FormatException ex) {
+      catch (Exception ex) when (ex is FormatException || ex is OverflowException) {
         formatException = ex;
 
         mo_params.Min = 0;
         MessageBox.Show(formatException.Message, "Error Set Min. Realvalue Parameter");
       }
-      catch (OverflowException ex) {
-        mo_params.Min = 0;
-        MessageBox.Show(ex.Message, "Error Set Min. Realvalue Parameter");
-      }
 
     }
 
     private void textBox_interval_TextChanged(object sender, EventArgs e) {
-      FormatException formatException = null;
+      Exception formatException = null;
       try {
 
         if (string.IsNullOrEmpty(this.textBox_interval.Text)) {
@@ -283,15 +275,11 @@ namespace StoreAnalogValues002 {
         
 
       }
-      catch (FormatException ex) {
+      catch (Exception ex) when (ex is FormatException || ex is OverflowException) {
         formatException = ex;
 
         mo_params.Interval = 1;//muss größer 0 sein.
         MessageBox.Show(formatException.Message, "Error Set Interval Parameter");
-      }
-      catch (OverflowException ex) {
-        mo_params.Interval = 1;//muss größer 0 sein.
-        MessageBox.Show(ex.Message, "Error Set Interval Parameter");
       }
       finally {
         if (mo_params.Interval < 1)
