@@ -106,17 +106,17 @@ namespace StoreAnalogValues002
                     textBox_messages.AppendText(s_error_message_load_xml + "\n");
                 }
 
-                string t = "Start";
-                string s = "Stop";
+                string s_start = "Start";
+                string s_stop = "Stop";
 
-                button_adc0_start_stop.Text = mao_adc_params[0].Status ? s : t;
-                button_adc1_start_stop.Text = mao_adc_params[1].Status ? s : t;
-                button_adc2_start_stop.Text = mao_adc_params[2].Status ? s : t;
-                button_adc3_start_stop.Text = mao_adc_params[3].Status ? s : t;
-                button_adc4_start_stop.Text = mao_adc_params[4].Status ? s : t;
-                button_adc5_start_stop.Text = mao_adc_params[5].Status ? s : t;
-                button_adc6_start_stop.Text = mao_adc_params[6].Status ? s : t;
-                button_adc7_start_stop.Text = mao_adc_params[7].Status ? s : t;
+                button_adc0_start_stop.Text = mao_adc_params[0].Status ? s_stop : s_start;
+                button_adc1_start_stop.Text = mao_adc_params[1].Status ? s_stop : s_start;
+                button_adc2_start_stop.Text = mao_adc_params[2].Status ? s_stop : s_start;
+                button_adc3_start_stop.Text = mao_adc_params[3].Status ? s_stop : s_start;
+                button_adc4_start_stop.Text = mao_adc_params[4].Status ? s_stop : s_start;
+                button_adc5_start_stop.Text = mao_adc_params[5].Status ? s_stop : s_start;
+                button_adc6_start_stop.Text = mao_adc_params[6].Status ? s_stop : s_start;
+                button_adc7_start_stop.Text = mao_adc_params[7].Status ? s_stop : s_start;
 
                 for (int i = 0; i < 8; i++)
                 {
@@ -837,7 +837,7 @@ namespace StoreAnalogValues002
             this.PerformLayout();
         }
 
-        private void timer1_Tick(object s, EventArgs t)
+        private void timer1_Tick(object sender, EventArgs e)
         {
             int ui_byte_high;
             int ui_byte_low;
@@ -1064,24 +1064,24 @@ namespace StoreAnalogValues002
             }
         }
 
-        private void comboBox_baud_rate_DropDown(object s, EventArgs t)
+        private void comboBox_baud_rate_DropDown(object sender, EventArgs e)
         {
             int[] auiValue = null;
             auiValue = new int[] { 300, 600, 1200, 2400, 9600, 14400, 19200, 38400, 57600, 115200, 128000 };
             comboBox_baud_rate.DataSource = auiValue;
         }
 
-        private void comboBox_baud_rate_SelectedIndexChanged(object s, EventArgs t)
+        private void comboBox_baud_rate_SelectedIndexChanged(object sender, EventArgs e)
         {
             mo_xml_params.BaudRate = Convert.ToInt32(comboBox_baud_rate.SelectedItem.ToString());
         }
 
-        private void comboBox_com_port_DropDown(object s, EventArgs t)
+        private void comboBox_com_port_DropDown(object sender, EventArgs e)
         {
             comboBox_com_port.DataSource = SerialPort.GetPortNames();
         }
 
-        private void comboBox_com_port_SelectedIndexChanged(object s, EventArgs t)
+        private void comboBox_com_port_SelectedIndexChanged(object sender, EventArgs e)
         {
             if (comboBox_com_port.SelectedItem != null)
             {
@@ -1091,7 +1091,7 @@ namespace StoreAnalogValues002
 
         byte[] mby_port_cmd = new byte[1];
 
-        private void button_open_com_port_Click(object s, EventArgs t)
+        private void button_open_com_port_Click(object sender, EventArgs e)
         {
             System.IO.IOException ex_io_port_close = null;
             System.ObjectDisposedException ex_io_disposed = null;
@@ -1172,7 +1172,7 @@ namespace StoreAnalogValues002
             CheckIsReady();
         }
 
-        private void button_open_data_base_Click(object s, EventArgs t)
+        private void button_open_data_base_Click(object sender, EventArgs e)
         {
             OpenFileDialog openFileDialog1;
             string s_error_message = null;
@@ -1280,7 +1280,7 @@ namespace StoreAnalogValues002
             }
         }
 
-        private void button_clear_messages_Click(object s, EventArgs t)
+        private void button_clear_messages_Click(object sender, EventArgs e)
         {
             textBox_messages.Clear();
         }
@@ -1299,42 +1299,42 @@ namespace StoreAnalogValues002
             }
         }
 
-        private void button_adc0_settings_Click(object s, EventArgs t)
+        private void button_adc0_settings_Click(object sender, EventArgs e)
         {
             ADCSettings(0);
         }
 
-        private void button_adc1_settings_Click(object s, EventArgs t)
+        private void button_adc1_settings_Click(object sender, EventArgs e)
         {
             ADCSettings(1);
         }
 
-        private void button_adc2_settings_Click(object s, EventArgs t)
+        private void button_adc2_settings_Click(object sender, EventArgs e)
         {
             ADCSettings(2);
         }
 
-        private void button_adc3_settings_Click(object s, EventArgs t)
+        private void button_adc3_settings_Click(object sender, EventArgs e)
         {
             ADCSettings(3);
         }
 
-        private void button_adc4_settings_Click(object s, EventArgs t)
+        private void button_adc4_settings_Click(object sender, EventArgs e)
         {
             ADCSettings(4);
         }
 
-        private void button_adc5_settings_Click(object s, EventArgs t)
+        private void button_adc5_settings_Click(object sender, EventArgs e)
         {
             ADCSettings(5);
         }
 
-        private void button_adc6_settings_Click(object s, EventArgs t)
+        private void button_adc6_settings_Click(object sender, EventArgs e)
         {
             ADCSettings(6);
         }
 
-        private void button_adc7_settings_Click(object s, EventArgs t)
+        private void button_adc7_settings_Click(object sender, EventArgs e)
         {
             ADCSettings(7);
         }
@@ -1393,12 +1393,12 @@ namespace StoreAnalogValues002
             StartStop(sender, 7);
         }
 
-        private void Form1_FormClosing(object s, FormClosingEventArgs t)
+        private void Form1_FormClosing(object sender, FormClosingEventArgs e)
         {
             mo_xml_params.SaveProperties(mao_adc_params);
         }
 
-        private void button_app_exit_Click(object s, EventArgs t)
+        private void button_app_exit_Click(object sender, EventArgs e)
         {
             Close();
         }
