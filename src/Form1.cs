@@ -842,14 +842,6 @@ namespace StoreAnalogValues002
             int ui_byte_high;
             int ui_byte_low;
             string error_message = null;
-            System.IO.IOException ex_io = null;
-            System.TimeoutException ex_timeout = null;
-            System.Exception ex = null;
-
-            ui_byte_high = 0;
-            ui_byte_low = 0;
-
-            error_message = null;
 
             mui_tick_count++;
 
@@ -873,21 +865,18 @@ namespace StoreAnalogValues002
                             ui_byte_high = serialPort1.ReadByte();
                             mao_adc_params[i].Value = Convert.ToUInt16((ui_byte_high << 8) | ui_byte_low);
                         }
-                        catch (System.IO.IOException aex_IO)
+                        catch (System.IO.IOException ex_io)
                         {
-                            ex_io = aex_IO;
                             textBox_messages.AppendText(ex_io.Message + "\n");
                             return;
                         }
-                        catch (System.TimeoutException aex_timeout)
+                        catch (System.TimeoutException ex_timeout)
                         {
-                            ex_timeout = aex_timeout;
                             textBox_messages.AppendText(ex_timeout.Message + "\n");
                             return;
                         }
-                        catch (System.Exception aex)
+                        catch (System.Exception ex)
                         {
-                            ex = aex;
                             textBox_messages.AppendText(ex.Message + "\n");
                             return;
                         }
@@ -1066,8 +1055,7 @@ namespace StoreAnalogValues002
 
         private void comboBox_baud_rate_DropDown(object sender, EventArgs e)
         {
-            int[] auiValue = null;
-            auiValue = new int[] { 300, 600, 1200, 2400, 9600, 14400, 19200, 38400, 57600, 115200, 128000 };
+            int[] auiValue = new int[] { 300, 600, 1200, 2400, 9600, 14400, 19200, 38400, 57600, 115200, 128000 };
             comboBox_baud_rate.DataSource = auiValue;
         }
 
@@ -1093,17 +1081,6 @@ namespace StoreAnalogValues002
 
         private void button_open_com_port_Click(object sender, EventArgs e)
         {
-            System.IO.IOException ex_io_port_close = null;
-            System.ObjectDisposedException ex_io_disposed = null;
-            System.IO.IOException ex_io = null;
-            System.UnauthorizedAccessException ex_io_not_alowed = null;
-            System.TimeoutException ex_timeout = null;
-
-            ex_io_port_close = null;
-            ex_io_disposed = null;
-            ex_io = null;
-            ex_io_not_alowed = null;
-            ex_timeout = null;
             try
             {
                 if (serialPort1.IsOpen)
@@ -1112,14 +1089,12 @@ namespace StoreAnalogValues002
                 }
                 label_status_com_port.Text = ms_status_closed;
             }
-            catch (System.IO.IOException aex_io)
+            catch (System.IO.IOException ex_io_port_close)
             {
-                ex_io_port_close = aex_io;
                 textBox_messages.AppendText(ex_io_port_close.Message + "\n");
             }
-            catch (System.ObjectDisposedException aex_disposed)
+            catch (System.ObjectDisposedException ex_io_disposed)
             {
-                ex_io_disposed = aex_disposed;
                 textBox_messages.AppendText(ex_io_disposed.Message + "\n");
             }
 
@@ -1130,15 +1105,13 @@ namespace StoreAnalogValues002
             {
                 serialPort1.Open();
             }
-            catch (System.IO.IOException aex_io)
+            catch (System.IO.IOException ex_io)
             {
-                ex_io = aex_io;
                 textBox_messages.AppendText("Error open COMx-Port " + ex_io.Message + "\n");
                 label_status_com_port.Text = ms_status_closed;
             }
-            catch (System.UnauthorizedAccessException aex_io)
+            catch (System.UnauthorizedAccessException ex_io_not_alowed)
             {
-                ex_io_not_alowed = aex_io;
                 textBox_messages.AppendText("Error open COMx-Port " + ex_io_not_alowed.Message + "\n");
                 label_status_com_port.Text = ms_status_closed;
             }
@@ -1161,9 +1134,8 @@ namespace StoreAnalogValues002
                         textBox_messages.AppendText("No connection to the installation\n");
                     }
                 }
-                catch (System.TimeoutException aex_timeout)
+                catch (System.TimeoutException ex_timeout)
                 {
-                    ex_timeout = aex_timeout;
                     serialPort1.Close();
                     label_status_com_port.Text = ms_status_closed;
                     textBox_messages.AppendText(ex_timeout.Message + "\n");
@@ -1178,11 +1150,6 @@ namespace StoreAnalogValues002
             string s_error_message = null;
             string s_file_name = null;
 
-            s_error_message = null;
-            openFileDialog1 = null;
-            s_file_name = null;
-
-            s_error_message = null;
             if (CSqlDataBase.IsOpen)
             {
                 s_error_message = CSqlDataBase.Close();
@@ -1287,8 +1254,7 @@ namespace StoreAnalogValues002
 
         private void ADCSettings(ushort ui_channel)
         {
-            SetADCParams dlb_settings = null;
-            dlb_settings = new SetADCParams(mao_adc_params[ui_channel]);
+            SetADCParams dlb_settings = new SetADCParams(mao_adc_params[ui_channel]);
             dlb_settings.Text = "Set Parametres AD-Channel: " + ui_channel.ToString();
             if (System.Windows.Forms.DialogResult.OK == dlb_settings.ShowDialog())
             {
