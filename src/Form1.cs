@@ -948,52 +948,28 @@ namespace StoreAnalogValues002
             switch (i_channel)
             {
                 case 0:
-                    {
-                        float f_value = mao_adc_params[0].Scaled;
-                        label_scaled_adc0.Text = f_value.ToString();
-                    }
+                    label_scaled_adc0.Text = mao_adc_params[0].Scaled.ToString();
                     break;
                 case 1:
-                    {
-                        float f_value = mao_adc_params[1].Scaled;
-                        label_scaled_adc1.Text = f_value.ToString();
-                    }
+                    label_scaled_adc1.Text = mao_adc_params[1].Scaled.ToString();
                     break;
                 case 2:
-                    {
-                        float f_value = mao_adc_params[2].Scaled;
-                        label_scaled_adc2.Text = f_value.ToString();
-                    }
+                    label_scaled_adc2.Text = mao_adc_params[2].Scaled.ToString();
                     break;
                 case 3:
-                    {
-                        float f_value = mao_adc_params[3].Scaled;
-                        label_scaled_adc3.Text = f_value.ToString();
-                    }
+                    label_scaled_adc3.Text = mao_adc_params[3].Scaled.ToString();
                     break;
                 case 4:
-                    {
-                        float f_value = mao_adc_params[4].Scaled;
-                        label_scaled_adc4.Text = f_value.ToString();
-                    }
+                    label_scaled_adc4.Text = mao_adc_params[4].Scaled.ToString();
                     break;
                 case 5:
-                    {
-                        float f_value = mao_adc_params[5].Scaled;
-                        label_scaled_adc5.Text = f_value.ToString();
-                    }
+                    label_scaled_adc5.Text = mao_adc_params[5].Scaled.ToString();
                     break;
                 case 6:
-                    {
-                        float f_value = mao_adc_params[6].Scaled;
-                        label_scaled_adc6.Text = f_value.ToString();
-                    }
+                    label_scaled_adc6.Text = mao_adc_params[6].Scaled.ToString();
                     break;
                 case 7:
-                    {
-                        float f_value = mao_adc_params[7].Scaled;
-                        label_scaled_adc7.Text = f_value.ToString();
-                    }
+                    label_scaled_adc7.Text = mao_adc_params[7].Scaled.ToString();
                     break;
             }
         }
@@ -1003,52 +979,28 @@ namespace StoreAnalogValues002
             switch (i_channel)
             {
                 case 0:
-                    {
-                        uint ui_count = mao_adc_params[0].Count;
-                        label_adc0_count.Text = ui_count.ToString();
-                    }
+                    label_adc0_count.Text = mao_adc_params[0].Count.ToString();
                     break;
                 case 1:
-                    {
-                        uint ui_count = mao_adc_params[1].Count;
-                        label_adc1_count.Text = ui_count.ToString();
-                    }
+                    label_adc1_count.Text = mao_adc_params[1].Count.ToString();
                     break;
                 case 2:
-                    {
-                        uint ui_count = mao_adc_params[2].Count;
-                        label_adc2_count.Text = ui_count.ToString();
-                    }
+                    label_adc2_count.Text = mao_adc_params[2].Count.ToString();
                     break;
                 case 3:
-                    {
-                        uint ui_count = mao_adc_params[3].Count;
-                        label_adc3_count.Text = ui_count.ToString();
-                    }
+                    label_adc3_count.Text = mao_adc_params[3].Count.ToString();
                     break;
                 case 4:
-                    {
-                        uint ui_count = mao_adc_params[4].Count;
-                        label_adc4_count.Text = ui_count.ToString();
-                    }
+                    label_adc4_count.Text = mao_adc_params[4].Count.ToString();
                     break;
                 case 5:
-                    {
-                        uint ui_count = mao_adc_params[5].Count;
-                        label_adc5_count.Text = ui_count.ToString();
-                    }
+                    label_adc5_count.Text = mao_adc_params[5].Count.ToString();
                     break;
                 case 6:
-                    {
-                        uint ui_count = mao_adc_params[6].Count;
-                        label_adc6_count.Text = ui_count.ToString();
-                    }
+                    label_adc6_count.Text = mao_adc_params[6].Count.ToString();
                     break;
                 case 7:
-                    {
-                        uint ui_count = mao_adc_params[7].Count;
-                        label_adc7_count.Text = ui_count.ToString();
-                    }
+                    label_adc7_count.Text = mao_adc_params[7].Count.ToString();
                     break;
             }
         }
