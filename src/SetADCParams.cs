@@ -1,8 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Microsoft.Win32.SafeHandles;
-using System.Runtime.InteropServices;
-using System.Data.OleDb;
 
 
 namespace StoreAnalogValues002 {
@@ -56,10 +53,7 @@ namespace StoreAnalogValues002 {
 
     private void DisposeComponents() {
       if (this.components != null) {
-        System.IDisposable disposable = this.components;
-        if (disposable != null) {
-          disposable.Dispose();
-        }
+        this.components.Dispose();
       }
     }
 
@@ -217,7 +211,6 @@ namespace StoreAnalogValues002 {
     }
 
     private void textBox_max_real_value_TextChanged(object sender, EventArgs e) {
-      Exception formatException = null;
       try {
 
         if (string.IsNullOrEmpty(this.textBox_max_real_value.Text)) {
@@ -230,16 +223,13 @@ namespace StoreAnalogValues002 {
 
       }
       catch (Exception ex) when (ex is FormatException || ex is OverflowException) {
-        formatException = ex;
-
         mo_params.Max = 5;
-        MessageBox.Show(formatException.Message, "Error Set Max. Realvalue Parameter");
+        MessageBox.Show(ex.Message, "Error Set Max. Realvalue Parameter");
       }
 
     }
 
     private void textBox_min_real_value_TextChanged(object sender, EventArgs e) {
-      Exception formatException = null;
       try {
 
         if (string.IsNullOrEmpty(this.textBox_min_real_value.Text)) {
@@ -253,16 +243,13 @@ namespace StoreAnalogValues002 {
 
       }
       catch (Exception ex) when (ex is FormatException || ex is OverflowException) {
-        formatException = ex;
-
         mo_params.Min = 0;
-        MessageBox.Show(formatException.Message, "Error Set Min. Realvalue Parameter");
+        MessageBox.Show(ex.Message, "Error Set Min. Realvalue Parameter");
       }
 
     }
 
     private void textBox_interval_TextChanged(object sender, EventArgs e) {
-      Exception formatException = null;
       try {
 
         if (string.IsNullOrEmpty(this.textBox_interval.Text)) {
@@ -276,10 +263,8 @@ namespace StoreAnalogValues002 {
 
       }
       catch (Exception ex) when (ex is FormatException || ex is OverflowException) {
-        formatException = ex;
-
         mo_params.Interval = 1;//muss größer 0 sein.
-        MessageBox.Show(formatException.Message, "Error Set Interval Parameter");
+        MessageBox.Show(ex.Message, "Error Set Interval Parameter");
       }
       finally {
         if (mo_params.Interval < 1)
@@ -294,7 +279,6 @@ namespace StoreAnalogValues002 {
     private void button_clear_table_Click(object sender, EventArgs e) {
       string retval = null;
 
-      retval = null;
       if (DialogResult.Yes == MessageBox.Show(
         this,
         "You really want to delete the contents of the table?",
@@ -315,7 +299,7 @@ namespace StoreAnalogValues002 {
     // Parameters:
     //   disposing:
     //     true if managed resources should be disposed; otherwise, false.
-    protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
+    protected override void Dispose(bool disposing) {
       if (disposing) {
         try {
           this.DisposeComponents();
